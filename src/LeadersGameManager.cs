@@ -1,0 +1,182 @@
+using UnityEngine;
+using System.Collections.Generic;
+using UnityEngine.UI;
+using Facebook.MiniJSON;
+
+
+/// <summary>
+/// Диалог лидеров
+/// </summary>
+public class LeadersGameManager : MonoBehaviour {
+    /// <summary>
+    /// Обьект лидера
+    /// </summary>
+    public GameObject item;
+    /// <summary>
+    /// Строка состояния
+    /// </summary>
+    public GameObject ProgressBar;
+    /// <summary>
+    /// Отображения таблицы лидеров
+    /// </summary>
+    public GameObject grid;
+    /// <summary>
+    /// Обьекты лидеров
+    /// </summary>
+    private List<GameObject> items = new List<GameObject>();
+	// Use this for initialization
+	void Start () {
+        // The handler is attached only here, in Start, which Unity runs once per object; OnDisable
+        // removes it. The weekly table loads first.
+        if (StartConnectionScript.instance)
+        {
+            StartConnectionScript.instance.MaxRaitingReceived += RaitingReceived;
+        }
+        ProgressBar.SetActive(true);
+        if (StartConnectionScript.instance)
+        {
+            StartConnectionScript.instance.GetWeekRainting();
+        }
+	}
+    void OnDisable()
+    {
+        if (StartConnectionScript.instance)
+        {
+            StartConnectionScript.instance.MaxRaitingReceived -= RaitingReceived;
+        }
+    }
+    /// <summary>
+    /// Рейтинг получен
+    /// </summary>
+    /// <param name="sender"></param>
+    /// <param name="e"></param>
+    private void RaitingReceived(object sender, MaxRaitingEventArgs e)
+    {
+        // Rows are appended to whatever the grid already holds; the Load methods clear it first.
+        // Each row reads like "3. name".
+        List<RaitingClass> raiting_list = DeserializeRaitingList(e.JSONString);
+        
+
+        foreach (RaitingClass rc in raiting_list)
+        {
+            GameObject newitem = (GameObject)Instantiate(item, Vector3.zero, Quaternion.identity);
+            newitem.GetComponent<RaitingItemScript>().SetItem(string.Format("{0}. {1}", rc.Number, rc.Login), rc.Score, rc.FBCode);
+            newitem.transform.SetParent(grid.transform);
+            newitem.transform.localScale = Vector3.one;
+            items.Add(newitem);
+        }
+        ProgressBar.SetActive(false);
+    }
+    /// <summary>
+    /// Десериализация строки рейтинга
+    /// </summary>
+    /// <param name="jsonInput"></param>
+    /// <returns></returns>
+    private List<RaitingClass> DeserializeRaitingList(string jsonInput)
+    {
+        // Expects a top-level object keyed "0", "1" and so on, with no gaps; a missing key makes
+        // the indexer throw. The rank is the index plus one, not a value from the server. A
+        // missing login, raiting or fb_code leaves that field null.
+        List<RaitingClass> lRaiting = new List<RaitingClass>();
+        var DataDict = Json.Deserialize(jsonInput) as Dictionary<string, object>;
+        for (int i = 0; i < DataDict.Count; i++)
+        {
+            
+            if (i >= DataDict.Count)
+            {
+                break;
+            }
+            var DataDict2 = DataDict[i.ToString()] as Dictionary<string, object>;
+            
+            RaitingClass rc = new RaitingClass();
+            rc.Number = i + 1;
+
+            object obj01;
+            if (DataDict2.TryGetValue("login", out obj01))
+            {
+                rc.Login = obj01.ToString();
+            }
+
+            object obj02;
+            if (DataDict2.TryGetValue("raiting", out obj02))
+            {
+                rc.Score = obj02.ToString();
+            }
+
+            object obj03;
+            if (DataDict2.TryGetValue("fb_code", out obj03))
+            {
+                rc.FBCode = obj03.ToString();
+            }
+            
+            lRaiting.Add(rc);
+        }
+        return lRaiting;
+    }
+    /// <summary>
+    /// Загрузить недельный рейтинг
+    /// </summary>
+    /// <param name="tog"></param>
+    public void LoadWeekRaiting(Toggle tog)
+    {
+        // Toggle events also fire for the toggle being switched off. The list is cleared and the
+        // progress bar shown either way, but only the toggle switched on sends a request.
+        ProgressBar.SetActive(true);
+        foreach (GameObject item in items)
+        {
+            Destroy(item);
+        }
+        items = new List<GameObject>();
+        if (StartConnectionScript.instance && tog.isOn)
+        {
+            StartConnectionScript.instance.GetWeekRainting();
+        }
+    }
+    /// <summary>
+    /// Загрузить месячный рейтинг
+    /// </summary>
+    /// <param name="tog"></param>
+    public void LoadMonthRaiting(Toggle tog)
+    {
+        ProgressBar.SetActive(true);
+        foreach (GameObject item in items)
+        {
+            Destroy(item);
+        }
+        items = new List<GameObject>();
+        if (StartConnectionScript.instance && tog.isOn)
+        {
+            StartConnectionScript.instance.GetMonthRainting();
+        }
+    }
+    /// <summary>
+    /// Загрузить рейтинг за все время
+    /// </summary>
+    /// <param name="tog"></param>
+    public void LoadMaxRaiting(Toggle tog)
+    {
+        ProgressBar.SetActive(true);
+        foreach (GameObject item in items)
+        {
+            Destroy(item);
+        }
+        items = new List<GameObject>();
+        if (StartConnectionScript.instance && tog.isOn)
+        {
+            StartConnectionScript.instance.GetMaxRainting();
+        }
+    }
+    /// <summary>
+    /// Класс лидера
+    /// </summary>
+    private class RaitingClass
+    {
+        public int Number { get; set; }
+        public string Login { get; set; }
+        /// <summary>
+        /// Kept as the text received, not parsed as a number.
+        /// </summary>
+        public string Score { get; set; }
+        public string FBCode { get; set; }
+    }
+}
