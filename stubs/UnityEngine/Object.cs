@@ -70,7 +70,7 @@ namespace UnityEngine
             var go = (GameObject)obj;
             if (go.activeInHierarchy)
             {
-                Engine.Send(go, "OnDisable");
+                Engine.Disable(go);
             }
             if (go.transform.parent)
             {
@@ -115,7 +115,7 @@ namespace UnityEngine
             }
             if (!value && activeInHierarchy)
             {
-                Engine.Send(this, "OnDisable");
+                Engine.Disable(this);
             }
             activeSelf = value;
             if (value)
@@ -309,11 +309,14 @@ namespace UnityEngine
             }
         }
 
-        internal static void Send(GameObject go, string method)
+        internal static void Disable(GameObject go)
         {
             foreach (GameObject g in Tree(go).Where(g => g.activeInHierarchy).ToList())
             {
-                g.SendMessage(method);
+                foreach (Component c in g.components.Where(c => c.awake).ToList())
+                {
+                    Call(c, "OnDisable");
+                }
             }
         }
 
