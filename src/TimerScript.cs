@@ -1,4 +1,3 @@
-using System;
 using UnityEngine;
 
 /// <summary>
@@ -43,7 +42,7 @@ public class TimerScript : MonoBehaviour
 
     private void Show()
     {
-        int time = (int)Math.Ceiling(left);
+        int time = (int)left;
         GetComponent<TextMesh>().text = string.Format("{0:00}:{1:00}", time / 60, time % 60);
     }
 }
