@@ -106,7 +106,10 @@ public class MenuTests : Harness
         Assert.Equal("", row("fast").Avatar.sprite.name);
         Assert.Equal("default_avatar", row("slow").Avatar.sprite.name);
 
+        int requests = 0;
+        StartConnectionScript.instance.MaxRaitingReceived += (sender, e) => requests++;
         Play.Do("all");
+        Assert.Equal(1, requests);
         Assert.Equal(GameServer.Players.Count, Count(rows));
         Assert.Equal("1. fast", rows.GetChild(0).GetComponent<RaitingItemScript>().Login.text);
         Assert.Equal("01:05", row("fast").Score.text);
