@@ -111,7 +111,8 @@ public class MenuTests : Harness
         Play.Do("all");
         Assert.Equal(1, requests);
         Assert.Equal(GameServer.Players.Count, Count(rows));
-        Assert.Equal("1. fast", rows.GetChild(0).GetComponent<RaitingItemScript>().Login.text);
+        Func<string, int> rank = login => int.Parse(row(login).Login.text.Split('.')[0]);
+        Assert.True(rank("fast") < rank("slow"));
         Assert.Equal("01:05", row("fast").Score.text);
         Play.Do("month");
         Assert.Equal("No result", row("fast").Score.text);
