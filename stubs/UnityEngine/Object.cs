@@ -68,10 +68,7 @@ namespace UnityEngine
         public static void Destroy(Object obj)
         {
             var go = (GameObject)obj;
-            if (go.activeInHierarchy)
-            {
-                Engine.Disable(go);
-            }
+            Engine.Disable(go);
             if (go.transform.parent)
             {
                 go.transform.parent.children.Remove(go.transform);
@@ -113,7 +110,7 @@ namespace UnityEngine
             {
                 return;
             }
-            if (!value && activeInHierarchy)
+            if (!value)
             {
                 Engine.Disable(this);
             }
