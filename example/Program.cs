@@ -138,6 +138,15 @@ public static class Play
         .Select(i => game.pack.transform.GetChild(i).GetComponent<CardInformation>())
         .Where(c => c).OrderBy(c => c.PackNumber).Last();
 
+    public static int Stock(GameManager game) => game.pack.GetComponent<CardPack>().cards.Count(c => c.GetComponent<CardInformation>().IsPack);
+
+    /// <summary>The dialogs open under CanvasUI, by name.</summary>
+    public static string[] Dialogs()
+    {
+        Transform canvas = GameObject.Find("CanvasUI").transform;
+        return Enumerable.Range(0, canvas.childCount).Select(i => canvas.GetChild(i).name).ToArray();
+    }
+
     /// <summary>The screen as text: the round's table, or the scene's texts.</summary>
     public static string Screen()
     {
@@ -159,12 +168,11 @@ public static class Play
                 s.AppendLine();
             }
             Transform place = game.place.transform;
-            Transform canvas = GameObject.Find("CanvasUI").transform;
             s.AppendLine($"place: {(place.childCount > 0 ? Face(place.GetChild(place.childCount - 1).GetComponent<CardInformation>()) : "empty")}"
-                + $"   stock: {game.pack.GetComponent<CardPack>().cards.Count(c => c.GetComponent<CardInformation>().IsPack)} cards"
+                + $"   stock: {Stock(game)} cards"
                 + (GameObject.Find("ReopenSign") ? ", reopen sign shown" : "")
                 + $"   target: {game.target.transform.childCount} cards");
-            s.AppendLine("dialogs: " + string.Join(", ", Enumerable.Range(0, canvas.childCount).Select(i => canvas.GetChild(i).name)));
+            s.AppendLine("dialogs: " + string.Join(", ", Dialogs()));
             return s.ToString();
         }
         foreach (GameObject root in Engine.Roots().Where(g => g.activeInHierarchy))

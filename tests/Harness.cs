@@ -66,9 +66,8 @@ public abstract class Harness
 
     protected static CardInformation Card(int n) => Scenes.TableCards[n - 1];
     protected static GameManager Game => GameManager.instance;
-    protected static int Count(Transform t) => t.childCount;
-    protected static int Stock => Game.pack.GetComponent<CardPack>().cards.Count(c => c.GetComponent<CardInformation>().IsPack);
-    protected static string[] Dialogs => Enumerable.Range(0, Count(GameObject.Find("CanvasUI").transform)).Select(i => GameObject.Find("CanvasUI").transform.GetChild(i).name).ToArray();
+    protected static int Stock => Play.Stock(Game);
+    protected static string[] Dialogs => Play.Dialogs();
     protected static bool Tinted(CardInformation c) => c.GetComponent<SpriteRenderer>().color != Color.white;
     protected int Lines(string text) => Out.ToString().Split('\n').Count(l => l.Trim() == text);
 }

@@ -100,8 +100,8 @@ public class MenuTests : Harness
         Play.Boot();
         Play.Do("leaders");
         var rows = Engine.Roots().First(g => g.name == "Grid").transform;
-        Assert.Equal(GameServer.Players.Count, Count(rows));
-        Func<string, RaitingItemScript> row = login => Enumerable.Range(0, Count(rows)).Select(i => rows.GetChild(i).GetComponent<RaitingItemScript>()).Single(r => r.Login.text.EndsWith(". " + login));
+        Assert.Equal(GameServer.Players.Count, rows.childCount);
+        Func<string, RaitingItemScript> row = login => Enumerable.Range(0, rows.childCount).Select(i => rows.GetChild(i).GetComponent<RaitingItemScript>()).Single(r => r.Login.text.EndsWith(". " + login));
         Assert.Equal("No result", row("fast").Score.text);
         Assert.Equal("", row("fast").Avatar.sprite.name);
         Assert.Equal("default_avatar", row("slow").Avatar.sprite.name);
@@ -110,7 +110,7 @@ public class MenuTests : Harness
         StartConnectionScript.instance.MaxRaitingReceived += (sender, e) => requests++;
         Play.Do("all");
         Assert.Equal(1, requests);
-        Assert.Equal(GameServer.Players.Count, Count(rows));
+        Assert.Equal(GameServer.Players.Count, rows.childCount);
         Func<string, int> rank = login => int.Parse(row(login).Login.text.Split('.')[0]);
         Assert.True(rank("fast") < rank("slow"));
         Assert.Equal("01:05", row("fast").Score.text);

@@ -37,7 +37,7 @@ public class RoundTests : Harness
         Assert.Same(Card(24), Game.CurrentCard);
         Play.Do("card 25");
         Assert.True(Card(24).IsTarget && Card(25).IsTarget && !Card(26).IsTarget);
-        Assert.Equal(3, Count(Game.target.transform));
+        Assert.Equal(3, Game.target.transform.childCount);
     }
 
     [Fact]
@@ -75,10 +75,10 @@ public class RoundTests : Harness
         Play.Do("undo");
         Play.Do("undo");
         Play.Do("undo");
-        Assert.Equal(28, Count(Game.table.transform));
+        Assert.Equal(28, Game.table.transform.childCount);
         Assert.Equal(start, Card(22).transform.position);
         Assert.True(drawn.IsPack && drawn.GetComponent<CardClosed>().IsClosed);
-        Assert.Equal(0, Count(Game.target.transform));
+        Assert.Equal(0, Game.target.transform.childCount);
     }
 
     /// <summary>Win's table with a bottom row that holds no move, and an ace last in the stock.</summary>
@@ -101,11 +101,11 @@ public class RoundTests : Harness
         Play.Do("reopen");
         Assert.Null(GameObject.Find("ReopenSign"));
         Assert.Equal(23, Stock);
-        Assert.Equal(1, Count(Game.place.transform));
+        Assert.Equal(1, Game.place.transform.childCount);
         Assert.True(Game.pack.GetComponent<CardPack>().cards.All(c => c.GetComponent<CardInformation>().IsPack == c.GetComponent<CardClosed>().IsClosed));
         Play.Do("undo");
         Assert.Equal(0, Stock);
-        Assert.Equal(24, Count(Game.place.transform));
+        Assert.Equal(24, Game.place.transform.childCount);
         Assert.NotNull(GameObject.Find("ReopenSign"));
     }
 
