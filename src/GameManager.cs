@@ -85,8 +85,7 @@ public class GameManager : MonoBehaviour {
     private bool NoMovesShowed = false;
     /// <summary>
     /// Goes from 1 to 2 to 3 as the stock runs down to a single child, so EnableLast runs at most
-    /// twice per game. HistoryRestorePackCards counts it back down, and CheckWin reads 3 as no
-    /// reopenings left.
+    /// twice per game. CheckWin reads 3 as no reopenings left.
     /// </summary>
     private int reopen_count = 1;
     // Use this for initialization
@@ -749,12 +748,9 @@ public class GameManager : MonoBehaviour {
     /// </summary>
     public void HistoryRestorePackCards()
     {
-        // Lowers reopen_count and re-enables the last stock card while the count is below 3.
-        reopen_count--;
-        if (reopen_count < 3)
-        {
-            pack.GetComponent<CardPack>().EnableLast();
-        }
+        // Re-enables the last stock card. reopen_count stays: it rose when the stock ran down,
+        // which this undo does not reverse.
+        pack.GetComponent<CardPack>().EnableLast();
         System.Collections.Generic.List<GameObject> cards = pack.GetComponent<CardPack>().cards;
         for (int i = cards.Count - 1; i >= 0; i--)
         {

@@ -99,6 +99,7 @@ public class HintSctipt : MonoBehaviour
 	/// <param name="p">Count hints</param>
 	internal void UpdateHints(int p)
 	{		
+		PlayerPrefs.SetInt("HCNT", p);
 		CountHints = PlayerPrefs.GetInt("HCNT");
 		if(tm == null)
 		{

@@ -24,14 +24,17 @@ public class LeadersGameManager : MonoBehaviour {
     /// Обьекты лидеров
     /// </summary>
     private List<GameObject> items = new List<GameObject>();
-	// Use this for initialization
-	void Start () {
-        // The handler is attached only here, in Start, which Unity runs once per object; OnDisable
-        // removes it. The weekly table loads first.
+    void OnEnable()
+    {
+        // The handler is attached on each enable, before Start on the first; OnDisable removes it.
         if (StartConnectionScript.instance)
         {
             StartConnectionScript.instance.MaxRaitingReceived += RaitingReceived;
         }
+    }
+	// Use this for initialization
+	void Start () {
+        // The weekly table loads first.
         ProgressBar.SetActive(true);
         if (StartConnectionScript.instance)
         {

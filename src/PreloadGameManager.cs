@@ -25,22 +25,22 @@ public class PreloadGameManager : MonoBehaviour
 		// set default music state
 		if(!PlayerPrefs.HasKey("MusicVolume"))
 		{
-			PlayerPrefs.GetFloat("MusicVolume", 1f);
+			PlayerPrefs.SetFloat("MusicVolume", 1f);
 		}
 		
 		if(!PlayerPrefs.HasKey("Music"))
 		{
-			PlayerPrefs.GetFloat("Music", 1f);
+			PlayerPrefs.SetFloat("Music", 1f);
 		}
 
 		if(!PlayerPrefs.HasKey("SoundVolume"))
 		{
-			PlayerPrefs.GetFloat("SoundVolume", 1f);
+			PlayerPrefs.SetFloat("SoundVolume", 1f);
 		}
 		
 		if(!PlayerPrefs.HasKey("Sound"))
 		{
-			PlayerPrefs.GetFloat("Sound", 1f);
+			PlayerPrefs.SetFloat("Sound", 1f);
 		}
 		
 		FB.Init();

@@ -93,5 +93,6 @@ public class RaitingItemScript : MonoBehaviour
 			// Uses the whole downloaded texture with its pivot at the centre.
 			Avatar.sprite = Sprite.Create(www.texture, new Rect(0, 0, www.texture.width, www.texture.height), new Vector2(0.5f,0.5f)); 
 		}
+		www.Dispose();
 	}
 }

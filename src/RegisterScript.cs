@@ -29,9 +29,9 @@ public class RegisterScript : MonoBehaviour
 			// Send login for registration
 			if(StartConnectionScript.instance)
 			{
-				// The untrimmed text is sent, so surrounding spaces reach registration. Without a
-				// connection instance nothing happens.
-				StartConnectionScript.instance.LoginRegister(login);
+				// The trimmed text is sent, as it was checked. Without a connection instance nothing
+				// happens.
+				StartConnectionScript.instance.LoginRegister(login.Trim());
 			}
 		}
 	}

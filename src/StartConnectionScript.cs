@@ -106,6 +106,7 @@ public class StartConnectionScript : MonoBehaviour
         {
             print("server: " + path + ": " + www.error);
         }
+        www.Dispose();
     }
 }
 

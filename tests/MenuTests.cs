@@ -94,10 +94,10 @@ public class MenuTests : Harness
     [Fact]
     public void LeadersShowEachPeriodsTableWithAvatarsForFacebookPlayers()
     {
+        Play.Boot();
         new WWW(Scenes.ServerUrl + "/register?login=fast&fb_code=99");
         GameServer.Players.Values.Last().Results.Add((65, DateTime.Now.AddDays(-40)));
         new WWW(Scenes.ServerUrl + "/register?login=slow&fb_code=");
-        Play.Boot();
         Play.Do("leaders");
         var rows = Engine.Roots().First(g => g.name == "Grid").transform;
         Assert.Equal(GameServer.Players.Count, rows.childCount);
@@ -116,6 +116,11 @@ public class MenuTests : Harness
         Assert.Equal("01:05", row("fast").Score.text);
         Play.Do("month");
         Assert.Equal("No result", row("fast").Score.text);
+        GameObject manager = GameObject.Find("LeadersGameManager");
+        manager.SetActive(false);
+        manager.SetActive(true);
+        Play.Do("all");
+        Assert.Equal("01:05", row("fast").Score.text);
     }
 
     [Fact]

@@ -177,7 +177,7 @@ namespace UnityEngine
     }
 
     /// <summary>A real HTTP GET, done when constructed.</summary>
-    public class WWW
+    public class WWW : IDisposable
     {
         private static readonly HttpClient client = new HttpClient();
         public string text = "", error;
@@ -201,6 +201,11 @@ namespace UnityEngine
             {
                 error = e.Message;
             }
+        }
+
+        /// <summary>The answer is read whole when constructed, so nothing is left to release.</summary>
+        public void Dispose()
+        {
         }
     }
 }
