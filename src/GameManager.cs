@@ -81,7 +81,7 @@ public class GameManager : MonoBehaviour {
     /// when ShowReclame.instance exists; without it the count keeps rising and the ad comes on the
     /// first later Start where it does.
     /// </summary>
-    private static int IsShowReclame = 0;
+    private static int StartsSinceReclame = 0;
     private bool NoMovesShowed = false;
     /// <summary>
     /// Goes from 1 to 2 to 3 as the stock runs down to a single child, so EnableLast runs at most
@@ -103,12 +103,12 @@ public class GameManager : MonoBehaviour {
         {
             TimerObject.SetActive(false);
         }
-        IsShowReclame++;
-        if (IsShowReclame >= 3)
+        StartsSinceReclame++;
+        if (StartsSinceReclame >= 3)
         {
             if (ShowReclame.instance != null)
             {
-                IsShowReclame = 0;
+                StartsSinceReclame = 0;
                 ShowReclame.instance.Show();
             }
         }
@@ -370,8 +370,8 @@ public class GameManager : MonoBehaviour {
             {
                 Settings.WinGame();
                 GameObject go_win = (GameObject)Instantiate(WinDialog, new Vector3(0, 1, -20), Quaternion.identity);
-                GameObject cs = GameObject.Find("CanvasUI");
-                go_win.transform.SetParent(cs.transform);
+                GameObject canvas = GameObject.Find("CanvasUI");
+                go_win.transform.SetParent(canvas.transform);
                 go_win.transform.localScale = new Vector3(1, 1, 1);
                 go_win.transform.localPosition = new Vector3(0, 0, -10);
                 if (AudioScript.instance != null)
@@ -427,10 +427,10 @@ public class GameManager : MonoBehaviour {
     }
     private void ShowNoMovesDialog()
     {
-        GameObject cs = GameObject.Find("CanvasUI");
-        GameObject go_win = (GameObject)Instantiate(NoMovesDialog, new Vector3(0, 0, -20), Quaternion.identity);
-        go_win.transform.SetParent(cs.transform);
-        go_win.transform.localScale = new Vector3(1, 1, 1);
+        GameObject canvas = GameObject.Find("CanvasUI");
+        GameObject dialog = (GameObject)Instantiate(NoMovesDialog, new Vector3(0, 0, -20), Quaternion.identity);
+        dialog.transform.SetParent(canvas.transform);
+        dialog.transform.localScale = new Vector3(1, 1, 1);
         NoMovesShowed = true;
     }
     /// <summary>
@@ -519,11 +519,11 @@ public class GameManager : MonoBehaviour {
     /// </summary>
     public void TimeOver()
     {
-        GameObject go_win = (GameObject)Instantiate(LoseDialog, new Vector3(0, 1, -20), Quaternion.identity);
-        GameObject cs = GameObject.Find("CanvasUI");
-        go_win.transform.SetParent(cs.transform);
-        go_win.transform.localScale = new Vector3(1, 1, 1);
-        go_win.transform.localPosition = new Vector3(0, 0, -10);
+        GameObject dialog = (GameObject)Instantiate(LoseDialog, new Vector3(0, 1, -20), Quaternion.identity);
+        GameObject canvas = GameObject.Find("CanvasUI");
+        dialog.transform.SetParent(canvas.transform);
+        dialog.transform.localScale = new Vector3(1, 1, 1);
+        dialog.transform.localPosition = new Vector3(0, 0, -10);
 
         if (AudioScript.instance != null)
         {
@@ -557,10 +557,10 @@ public class GameManager : MonoBehaviour {
     {
         if (HintSctipt.instance.GetHints() == 0)
         {
-            GameObject cs = GameObject.Find("CanvasUI");
-            GameObject go_win = (GameObject)Instantiate(BuyHintsDialog, new Vector3(0, 0, -20), Quaternion.identity);
-            go_win.transform.SetParent(cs.transform);
-            go_win.transform.localScale = new Vector3(1, 1, 1);
+            GameObject canvas = GameObject.Find("CanvasUI");
+            GameObject dialog = (GameObject)Instantiate(BuyHintsDialog, new Vector3(0, 0, -20), Quaternion.identity);
+            dialog.transform.SetParent(canvas.transform);
+            dialog.transform.localScale = new Vector3(1, 1, 1);
         }
         else
         {

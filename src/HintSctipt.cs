@@ -47,9 +47,9 @@ public class HintSctipt : MonoBehaviour
         GameObject dialog = (GameObject)Instantiate(BuyHintsDialog, new Vector3(0f, 1f, -20f), Quaternion.identity);
 		
 		// A GameObject named "CanvasUI" must exist, or Find returns null and SetParent throws.
-		GameObject target = GameObject.Find("CanvasUI");
+		GameObject canvas = GameObject.Find("CanvasUI");
 		// set dialog position
-		dialog.transform.SetParent(target.transform);
+		dialog.transform.SetParent(canvas.transform);
 		dialog.transform.localScale = new Vector3(1f, 1f, 1f);
 		// Set after parenting, so the spawn position given to Instantiate is replaced by one local
 		// to the canvas.

@@ -102,13 +102,13 @@ public class History : MonoBehaviour
 		
 		if(evt.PackCard)
 		{
-			CardInformation pack = evt.PackCard;
-			pack.transform.SetParent(evt.PackParent);
-			pack.IsPack = evt.PackIsPack;
-			pack.IsPlace = evt.PackIsPlace;
-			pack.IsTarget = false;
-			pack.GetComponent<CardClosed>().Close();
-			pack.GetComponent<CardBeautyMove>().Move(evt.PackStartPosition, 10f);
+			CardInformation packCard = evt.PackCard;
+			packCard.transform.SetParent(evt.PackParent);
+			packCard.IsPack = evt.PackIsPack;
+			packCard.IsPlace = evt.PackIsPlace;
+			packCard.IsTarget = false;
+			packCard.GetComponent<CardClosed>().Close();
+			packCard.GetComponent<CardBeautyMove>().Move(evt.PackStartPosition, 10f);
 		}
 		
 		// The entry is removed only after all its cards have been sent back, so an exception above

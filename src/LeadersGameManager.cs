@@ -81,35 +81,35 @@ public class LeadersGameManager : MonoBehaviour {
         // the indexer throw. The rank is the index plus one, not a value from the server. A
         // missing login, raiting or fb_code leaves that field null.
         List<RaitingClass> lRaiting = new List<RaitingClass>();
-        var DataDict = Json.Deserialize(jsonInput) as Dictionary<string, object>;
-        for (int i = 0; i < DataDict.Count; i++)
+        var rows = Json.Deserialize(jsonInput) as Dictionary<string, object>;
+        for (int i = 0; i < rows.Count; i++)
         {
             
-            if (i >= DataDict.Count)
+            if (i >= rows.Count)
             {
                 break;
             }
-            var DataDict2 = DataDict[i.ToString()] as Dictionary<string, object>;
+            var row = rows[i.ToString()] as Dictionary<string, object>;
             
             RaitingClass rc = new RaitingClass();
             rc.Number = i + 1;
 
-            object obj01;
-            if (DataDict2.TryGetValue("login", out obj01))
+            object login;
+            if (row.TryGetValue("login", out login))
             {
-                rc.Login = obj01.ToString();
+                rc.Login = login.ToString();
             }
 
-            object obj02;
-            if (DataDict2.TryGetValue("raiting", out obj02))
+            object raiting;
+            if (row.TryGetValue("raiting", out raiting))
             {
-                rc.Score = obj02.ToString();
+                rc.Score = raiting.ToString();
             }
 
-            object obj03;
-            if (DataDict2.TryGetValue("fb_code", out obj03))
+            object fbCode;
+            if (row.TryGetValue("fb_code", out fbCode))
             {
-                rc.FBCode = obj03.ToString();
+                rc.FBCode = fbCode.ToString();
             }
             
             lRaiting.Add(rc);
@@ -125,9 +125,9 @@ public class LeadersGameManager : MonoBehaviour {
         // Toggle events also fire for the toggle being switched off. The list is cleared and the
         // progress bar shown either way, but only the toggle switched on sends a request.
         ProgressBar.SetActive(true);
-        foreach (GameObject item in items)
+        foreach (GameObject olditem in items)
         {
-            Destroy(item);
+            Destroy(olditem);
         }
         items = new List<GameObject>();
         if (StartConnectionScript.instance && tog.isOn)
@@ -142,9 +142,9 @@ public class LeadersGameManager : MonoBehaviour {
     public void LoadMonthRaiting(Toggle tog)
     {
         ProgressBar.SetActive(true);
-        foreach (GameObject item in items)
+        foreach (GameObject olditem in items)
         {
-            Destroy(item);
+            Destroy(olditem);
         }
         items = new List<GameObject>();
         if (StartConnectionScript.instance && tog.isOn)
@@ -159,9 +159,9 @@ public class LeadersGameManager : MonoBehaviour {
     public void LoadMaxRaiting(Toggle tog)
     {
         ProgressBar.SetActive(true);
-        foreach (GameObject item in items)
+        foreach (GameObject olditem in items)
         {
-            Destroy(item);
+            Destroy(olditem);
         }
         items = new List<GameObject>();
         if (StartConnectionScript.instance && tog.isOn)
