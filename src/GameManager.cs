@@ -197,7 +197,7 @@ public class GameManager : MonoBehaviour {
             // Drawing cancels a pending selection and its tint.
             if (CurrentCard != null)
             {
-                CurrentCard.GetComponent<SpriteRenderer>().color = new Color32(255, 255, 255, 255);
+                CurrentCard.GetComponent<SpriteRenderer>().color = Color.white;
                 CurrentCard = null;
             }
             // Reopening is offered when one child is left in the pack, at most twice per game (see
@@ -285,7 +285,7 @@ public class GameManager : MonoBehaviour {
                 // Clicking the selected card again deselects it.
                 if (CurrentCard == other)
                 {
-                    CurrentCard.GetComponent<SpriteRenderer>().color = new Color32(255, 255, 255, 255);
+                    CurrentCard.GetComponent<SpriteRenderer>().color = Color.white;
                     CurrentCard = null;
                 } 
                 else if (Mathf.Abs(CurrentCard.range + other.range) == 13)
@@ -333,7 +333,7 @@ public class GameManager : MonoBehaviour {
                     Vector3 position = target.transform.position;
                     position.z -= 0.1f * target.transform.childCount;
                     CurrentCard.GetComponent<CardBeautyMove>().Move(position, 10.0f);
-                    CurrentCard.GetComponent<SpriteRenderer>().color = new Color32(255, 255, 255, 255);
+                    CurrentCard.GetComponent<SpriteRenderer>().color = Color.white;
                     CurrentCard.gameObject.transform.SetParent(target.transform);
                     CurrentCard.IsTarget = true;
                     CurrentCard.IsPlace = false;
@@ -372,7 +372,7 @@ public class GameManager : MonoBehaviour {
                 GameObject go_win = (GameObject)Instantiate(WinDialog, new Vector3(0, 1, -20), Quaternion.identity);
                 GameObject canvas = GameObject.Find("CanvasUI");
                 go_win.transform.SetParent(canvas.transform);
-                go_win.transform.localScale = new Vector3(1, 1, 1);
+                go_win.transform.localScale = Vector3.one;
                 go_win.transform.localPosition = new Vector3(0, 0, -10);
                 if (AudioScript.instance != null)
                 {
@@ -430,7 +430,7 @@ public class GameManager : MonoBehaviour {
         GameObject canvas = GameObject.Find("CanvasUI");
         GameObject dialog = (GameObject)Instantiate(NoMovesDialog, new Vector3(0, 0, -20), Quaternion.identity);
         dialog.transform.SetParent(canvas.transform);
-        dialog.transform.localScale = new Vector3(1, 1, 1);
+        dialog.transform.localScale = Vector3.one;
         NoMovesShowed = true;
     }
     /// <summary>
@@ -522,7 +522,7 @@ public class GameManager : MonoBehaviour {
         GameObject dialog = (GameObject)Instantiate(LoseDialog, new Vector3(0, 1, -20), Quaternion.identity);
         GameObject canvas = GameObject.Find("CanvasUI");
         dialog.transform.SetParent(canvas.transform);
-        dialog.transform.localScale = new Vector3(1, 1, 1);
+        dialog.transform.localScale = Vector3.one;
         dialog.transform.localPosition = new Vector3(0, 0, -10);
 
         if (AudioScript.instance != null)
@@ -560,7 +560,7 @@ public class GameManager : MonoBehaviour {
             GameObject canvas = GameObject.Find("CanvasUI");
             GameObject dialog = (GameObject)Instantiate(BuyHintsDialog, new Vector3(0, 0, -20), Quaternion.identity);
             dialog.transform.SetParent(canvas.transform);
-            dialog.transform.localScale = new Vector3(1, 1, 1);
+            dialog.transform.localScale = Vector3.one;
         }
         else
         {

@@ -50,7 +50,7 @@ public class HintSctipt : MonoBehaviour
 		GameObject canvas = GameObject.Find("CanvasUI");
 		// set dialog position
 		dialog.transform.SetParent(canvas.transform);
-		dialog.transform.localScale = new Vector3(1f, 1f, 1f);
+		dialog.transform.localScale = Vector3.one;
 		// Set after parenting, so the spawn position given to Instantiate is replaced by one local
 		// to the canvas.
 		dialog.transform.localPosition = new Vector3(0f, 0f, -10f);
