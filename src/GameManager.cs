@@ -443,7 +443,7 @@ public class GameManager : MonoBehaviour {
     {
         for (int i = table.transform.childCount - 1; i >= 0; i--)
         {
-            Transform child = table.transform.GetChild(i).transform;
+            Transform child = table.transform.GetChild(i);
             if (child.GetComponent<CardInformation>().range == 13 && !child.GetComponent<CardClosed>().IsClosed)
             {
                 if (Settings.IsCloseGame)
@@ -485,14 +485,14 @@ public class GameManager : MonoBehaviour {
             }
         }
         // Place must hold at least one child here.
-        Transform child_place = place.transform.GetChild(place.transform.childCount - 1).transform;
+        Transform child_place = place.transform.GetChild(place.transform.childCount - 1);
         if (child_place.GetComponent<CardInformation>().range == 13 && !child_place.GetComponent<CardClosed>().IsClosed)
         {
             return true;
         }
         for (int i = table.transform.childCount - 1; i >= 0; i--)
         {
-            Transform child = table.transform.GetChild(i).transform;
+            Transform child = table.transform.GetChild(i);
             if (child.GetComponent<CardClosed>())
             {
                 if (!child.GetComponent<CardClosed>().IsClosed)
@@ -569,7 +569,7 @@ public class GameManager : MonoBehaviour {
             {
                 for (int i = table.transform.childCount - 1; i >= 0; i--)
                 {
-                    Transform child = table.transform.GetChild(i).transform;
+                    Transform child = table.transform.GetChild(i);
                     if (child.GetComponent<CardInformation>().range == 13 && !child.GetComponent<CardClosed>().IsClosed)
                     {
                         if (Settings.IsCloseGame)
@@ -629,7 +629,7 @@ public class GameManager : MonoBehaviour {
                         }
                     }
                 }
-                Transform child_place = place.transform.GetChild(place.transform.childCount - 1).transform;
+                Transform child_place = place.transform.GetChild(place.transform.childCount - 1);
                 if (child_place.GetComponent<CardInformation>().range == 13 && !child_place.GetComponent<CardClosed>().IsClosed)
                 {
                     if (HintSctipt.instance)
@@ -642,7 +642,7 @@ public class GameManager : MonoBehaviour {
                 {
                     for (int i = table.transform.childCount - 1; i >= 0; i--)
                     {
-                        Transform child = table.transform.GetChild(i).transform;
+                        Transform child = table.transform.GetChild(i);
                         if (child.GetComponent<CardClosed>())
                         {
                             if (!child.GetComponent<CardClosed>().IsClosed)

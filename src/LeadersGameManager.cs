@@ -84,11 +84,6 @@ public class LeadersGameManager : MonoBehaviour {
         var rows = Json.Deserialize(jsonInput) as Dictionary<string, object>;
         for (int i = 0; i < rows.Count; i++)
         {
-            
-            if (i >= rows.Count)
-            {
-                break;
-            }
             var row = rows[i.ToString()] as Dictionary<string, object>;
             
             RaitingClass rc = new RaitingClass();

@@ -66,7 +66,7 @@ public class RaitingItemScript : MonoBehaviour
 			string url = string.Format ("http://graph.facebook.com/{0}/picture?type=large&width=200&height=200", FBCode);
 			// Codes starting with "fb_" are loaded from a separate avatar host instead of the
 			// Facebook Graph picture.
-			if(FBCode.StartsWith("fb_") == true)
+			if(FBCode.StartsWith("fb_"))
 			{
 				url = string.Format ("http://avatars.example/farkle/avatars/{0}.png", FBCode);
 			}
